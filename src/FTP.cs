@@ -32,9 +32,11 @@ namespace Setup.Classes
             string uri = $"{link}/{remotePath}";
             try
             {
+                //Размер файла из строки LIST в формате Unix: права, ссылки, владелец, группа, размер, дата, имя
                 long size;
-                using (WebResponse response = Request(uri, WebRequestMethods.Ftp.GetFileSize).GetResponse())
-                    size = response.ContentLength;
+                using (WebResponse response = Request(uri, WebRequestMethods.Ftp.ListDirectoryDetails).GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                    size = long.Parse(reader.ReadLine().Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[4]);
 
                 //Создаем папку для файла
                 Directory.CreateDirectory(Path.GetDirectoryName(localPath.Replace('\\', Path.DirectorySeparatorChar)));

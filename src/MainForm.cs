@@ -20,7 +20,7 @@ namespace Setup.Classes
         {
             Text = "Установка АРМ \"Сполох\"";
             Width = 520;
-            Height = 260;
+            Height = 420;
             Controls.AddRange(new System.Windows.Forms.Control[] { descriptionLabel, percentLabel, progressBar, stepLabel });
             progressBar.TextChanged += (sender, e) => descriptionLabel.Text = progressBar.Text;
             progressBar.ValueChanged += (sender, e) => percentLabel.Text = $"{e.Value * 100 / Math.Max(progressBar.Maximum, 1)} %";
