@@ -14,7 +14,7 @@ namespace Setup.Classes
         //Сервер получает пути с разделителями своей системы
         private static string ServerPath(string path) => path.Replace('\\', Path.DirectorySeparatorChar);
 
-        private static string ConnectionString(string database) => new FbConnectionStringBuilder
+        internal static string ConnectionString(string database) => new FbConnectionStringBuilder
         {
             DataSource = "localhost",
             Database = ServerPath(database),
