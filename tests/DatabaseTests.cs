@@ -17,7 +17,7 @@ namespace Setup.Tests
             string backup = $"{folder}\\{Config.DatabaseFileBackup_Name}";
             string script = $"{folder}\\{Config.DatabaseUpdateScript_Name}";
             Directory.CreateDirectory(folder);
-            File.Copy($"/srv/spolox/ftp/{Config.FTP_DatabasePath}/{Config.DatabaseFile_Name}", database, true);
+            File.Copy($"{Stand.FtpRoot}/{Config.FTP_DatabasePath}/{Config.DatabaseFile_Name}", database, true);
             File.Delete(backup);
 
             Assert.Null(new Database().Backup(database, backup));

@@ -30,7 +30,7 @@ namespace Setup.Tests
         [Fact]
         public void DownloadDatabase_MissingOnServer_ThrowsStepException()
         {
-            string database = $"/srv/spolox/ftp/{Config.FTP_DatabasePath}/{Config.DatabaseFile_Name}";
+            string database = $"{Stand.FtpRoot}/{Config.FTP_DatabasePath}/{Config.DatabaseFile_Name}";
             File.Move(database, database + ".moved");
             try
             {

@@ -18,7 +18,9 @@ namespace Setup.Tests
     {
         //Архивы для обновления, которые stubs/setup.sh не выкладывает на FTP сервер
         public const string Next = "/srv/spolox/next";
-        public const string FtpArchives = "/srv/spolox/ftp/Spolox";
+        public const string FtpRoot = "/srv/spolox/ftp";
+
+        public static string FtpArchives => $"{FtpRoot}/{Config.FTP_FilePath}";
 
         public static string Exe => $"{Config.Spolox_Path}\\{Config.Spolox_Name}.exe";
         public static string DatabaseFile => $"{Config.Spolox_Path}\\{Config.Database_FolderName}\\{Config.DatabaseFile_Name}";
