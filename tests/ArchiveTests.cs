@@ -2,7 +2,6 @@ using Setup.Classes;
 using Setup.Classes.Commands;
 using Setup.Classes.Control;
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -55,10 +54,8 @@ namespace Setup.Tests
         }
 
         //Имена в архиве по выводу 7zz
-        private static string[] List(string archive)
-        {
-            using (Process process = Process.Start(new ProcessStartInfo("7zz", $"l -slt \"{archive.Replace('\\', '/')}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
-                return process.StandardOutput.ReadToEnd().Split('\n').Where(line => line.StartsWith("Path = ")).Select(line => line.Substring(7)).Skip(1).ToArray();
-        }
+        private static string[] List(string archive) =>
+            Stand.Output("7zz", $"l -slt \"{archive.Replace('\\', '/')}\"").Split('\n')
+                .Where(line => line.StartsWith("Path = ")).Select(line => line.Substring(7)).Skip(1).ToArray();
     }
 }

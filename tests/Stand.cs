@@ -75,14 +75,12 @@ namespace Setup.Tests
         }
 
         //Состояние службы по выводу sc.exe query
-        public static string Service()
+        public static string Service() => Output("sc.exe", $"query {Config.Spolox_Name}");
+
+        public static string Output(string file, string args)
         {
-            using (Process sc = Process.Start(new ProcessStartInfo("sc.exe", $"query {Config.Spolox_Name}") { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                string output = sc.StandardOutput.ReadToEnd();
-                sc.WaitForExit();
-                return output;
-            }
+            using (Process process = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true }))
+                return process.StandardOutput.ReadToEnd();
         }
     }
 }
