@@ -21,7 +21,7 @@ namespace Setup.Tests
             Assert.Equal(1, Stand.Count(Stand.DatabaseFile, "select count(*) from EVENTS"));
             Assert.Contains("RUNNING", Stand.Service());
             Assert.Equal("1.10.0.0", Stand.Uninstall("DisplayVersion"));
-            Assert.Equal("АРМ Сполох", Stand.Uninstall("Publisher"));
+            Assert.Equal("Стенд установщика", Stand.Uninstall("Publisher"));
             Assert.Equal($"{Config.Spolox_Path}\\Setup.exe --delete", Stand.Uninstall("UninstallString"));
         }
 

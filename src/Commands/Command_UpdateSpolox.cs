@@ -80,7 +80,7 @@ namespace Setup.Classes.Commands
                         appName: Config.Spolox_Name,
                         mainExe: $"{Config.Spolox_Path}\\{Config.Spolox_Name}.exe",
                         version: version.FileVersion,
-                        publisher: version.FileDescription,
+                        publisher: version.CompanyName,
                         uninstallString: $"{Config.Spolox_Path}\\Setup.exe --delete"
                      );
                 return null;

@@ -34,6 +34,8 @@ namespace Setup.Classes.Tasks
                         }
                     }
                 }
+                if (lastSespolArchive == null)
+                    throw new Exception($"Не найден архив бекапа в пути: {backupDirectory}");
 
                 //Распаковка архива
                 Exception extractException = new SevenZip().Extract(backupDirectory, lastSespolArchive.Name, $"{Config.Spolox_Path}\\", ref progressBar);
