@@ -5,7 +5,7 @@ namespace Setup.Classes.Tasks
 {
     internal class Task_Install7z : TaskModel
     {
-        public override string Name => $"Установка 7-Zip";
+        public override string Name => "Установка 7-Zip";
 
         public Task_Install7z(ref MyProgressBar progressBar ) : base(ref progressBar) { }
 
